@@ -8,6 +8,7 @@ using MySqlConnector;
 using Volo.Abp;
 using Volo.Abp.Domain.Entities;
 using Volo.Abp.Domain.Repositories;
+using Volo.Abp.EntityFrameworkCore;
 using Volo.Abp.Modularity;
 using Xunit;
 using Zalvotia.Ics.IndividualCombat.Accounts;
@@ -105,6 +106,26 @@ public class IndividualCombatTests : IClassFixture<ApplicationFixture>
 
         var position = Assert.Single(await _positions.GetListAsync(device, At(Now), At(Now + 1)));
         Assert.Equal((116.4, 39.9, At(Now)), (position.Lng, position.Lat, position.RecordTime));
+    }
+
+    private class SharedContextProvider : IDbContextProvider<IndividualCombatDbContext>
+    {
+        public IndividualCombatDbContext Context { get; init; }
+
+        public Task<IndividualCombatDbContext> GetDbContextAsync() => Task.FromResult(Context);
+    }
+
+    [Fact]
+    public async Task Track_leaves_the_connection_of_a_shared_context_open_to_later_inserts()
+    {
+        var device = NewDevice();
+        var repository = new IndividualCombatPositionRepository(
+            new SharedContextProvider { Context = _services.GetRequiredService<IndividualCombatDbContext>() });
+
+        await repository.GetListAsync(device, At(Now), At(Now + 1));
+        await repository.InsertAsync(device, Position(Now, 1, 1));
+
+        Assert.Single(await repository.GetListAsync(device, At(Now), At(Now + 1)));
     }
 
     [Fact]

@@ -35,7 +35,8 @@ public class IndividualCombatPositionRepository : DapperRepository<IndividualCom
             // Id holds the Unix time in seconds, so the range is start-inclusive and
             // end-exclusive; rows with zero or negative coordinates are left out.
             var sql = "select * from `" + tableName + "` where `Id`>=@Start and `Id`<@End and `Lng`>0 and `Lat`>0 order by `Id`";
-            using (var connection = await GetDbConnectionAsync())
+            // The connection belongs to the context, which may be shared, so it is not disposed here.
+            var connection = await GetDbConnectionAsync();
             {
                 var list = await connection.QueryAsync<IndividualCombatPosition>(sql, new { Start = new DateTimeOffset(startTime).ToUnixTimeSeconds(), End = new DateTimeOffset(endTime).ToUnixTimeSeconds() });
                 if(list != null && list.Count() > 0)
