@@ -47,10 +47,10 @@ public class IndividualCombatPositionRepository : DapperRepository<IndividualCom
                     double lat = 0;
                     // A point is dropped when both Lng and Lat differ from the last kept point by
                     // less than 0.00001 degrees, e.g. 116.400000 to 116.400004.
-                    double st = 0.00001;
+                    double tolerance = 0.00001;
                     foreach (var item in list)
 					{
-                        if (Math.Abs(lng - item.Lng) < st && Math.Abs(lat - item.Lat) < st)
+                        if (Math.Abs(lng - item.Lng) < tolerance && Math.Abs(lat - item.Lat) < tolerance)
                         { }
                         else
 						{
